@@ -34,7 +34,7 @@ namespace yStock
             connection = new OracleConnection();
             connection.UserId = "DB_USER";
             connection.Password = "DB_PASSWORD";
-            connection.Server = "10.21.2.101";
+            connection.Server = MySysInfo.DBServer;
             connection.Port = 1521;
             connection.Sid = "oracle";
             connection.Open();

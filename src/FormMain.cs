@@ -53,9 +53,10 @@ namespace yStock
             pnlBody.Controls.Add(fun);
         }
 
-        private Button NewButton(string strText, Point location)
+        private Button NewButton(string strName, string strText, Point location)
         {
             Button btn = new Button();
+            btn.Name = strName;
             btn.Location = location;
             btn.Size = new System.Drawing.Size(56, 26);
             btn.Text = strText;
@@ -68,12 +69,14 @@ namespace yStock
         {
             this.pnlMenu = new System.Windows.Forms.Panel();
             this.pnlBody = new System.Windows.Forms.Panel();
+            this.pnlMenu.Name = "pnlMenu";
             this.pnlMenu.Dock = System.Windows.Forms.DockStyle.Top;
             this.pnlMenu.Size = new System.Drawing.Size(240, 30);
-            this.btnPack = NewButton("包装", new Point(2, 2));
-            this.btnMove = NewButton("移库", new Point(60, 2));
-            this.btnShipment = NewButton("出库", new Point(118, 2));
-            this.btnAuthority = NewButton("权限", new Point(182, 2));
+            this.btnPack = NewButton("btnPack", "包装", new Point(2, 2));
+            this.btnMove = NewButton("btnMove", "移库", new Point(60, 2));
+            this.btnShipment = NewButton("btnShipment", "出库", new Point(118, 2));
+            this.btnAuthority = NewButton("btnAuthority", "权限", new Point(182, 2));
+            this.pnlBody.Name = "pnlBody";
             this.pnlBody.Dock = System.Windows.Forms.DockStyle.Fill;
             this.ClientSize = new System.Drawing.Size(240, 295);
             this.Controls.Add(this.pnlBody);

@@ -60,7 +60,7 @@ namespace Devart.Data.Oracle
 
     public class OracleParameter
     {
-        public string ParameterName;
+        internal string ParameterName;
         public ParameterDirection Direction { get; set; }
         public object Value { get; set; }
     }

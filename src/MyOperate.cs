@@ -82,11 +82,11 @@ namespace yStock
             // exception below.
             if (ds.Tables[0].Rows.Count == 0)    //无重复
             {
-                strSql = "select * from  where MFG_NO='" + SqlText(strMfg);    //判断要入、出库的产品是否已装箱
+                strSql = "select * from bcd_storage where MFG_NO='" + SqlText(strMfg) + "'";    //判断要入、出库的产品是否已装箱
                 ds = MyOracleDB.Instance.ExecuteQuery(strSql);
                 if (ds.Tables[0].Rows.Count == 0)                                         //没装箱
                 {
-                    strSql = "select * from  where MFG_NO='" + SqlText(strMfg);   //判断剩下的需要入库的产品是否已装箱
+                    strSql = "select * from bcd_storage where MFG_NO='" + SqlText(strMfg) + "'";   //判断剩下的需要入库的产品是否已装箱
                     ds = MyOracleDB.Instance.ExecuteQuery(strSql);
 
                     return true;
@@ -229,8 +229,8 @@ namespace yStock
                 }
             }
 
-            // Only 0→3 and 3→8 get past this switch. Any other upward step, for example a latest 4
-            // with a request for 6 or 8, throws 未知异常.
+            // The upward steps let through are 0→3, 3→4 or 8, and 4 or 6→6 or 8. Any other
+            // upward step, for example a latest 0 with a request for 6, throws 未知异常.
             switch (ds.Tables[0].Rows[0]["STATUSFLAG"].ToString())
             {
                 case "0":
@@ -246,6 +246,17 @@ namespace yStock
                 case "3":
                     switch (strStatusFlag)
                     {
+                        case "4":
+                        case "8":
+                            return true;
+                        default:
+                            throw new Exception("未知异常");
+                    }
+                case "4":
+                case "6":
+                    switch (strStatusFlag)
+                    {
+                        case "6":
                         case "8":
                             return true;
                         default:
@@ -810,7 +821,7 @@ namespace yStock
                 }
                 else
                 {
-                    strSql = "update bcd_storage set location='" + SqlText(strLoc) + "',statusflag=4,operate='" + SqlText(MySysInfo.UserNo) + "',operate_time=to_date(sysdate,'yyyy-mm-dd hh:mi:ss') where MFG_NO='" + SqlText(strMfg) + "' and PACKING='" + SqlText(strBox) + "'";
+                    strSql = "update bcd_storage set location='" + SqlText(strLoc) + "',statusflag=4,operate='" + SqlText(MySysInfo.UserNo) + "',operate_time=sysdate where MFG_NO='" + SqlText(strMfg) + "' and PACKING='" + SqlText(strBox) + "'";
                     MyOracleDB.Instance.ExecuteCmd(strSql);
 
                     return true;
@@ -992,7 +1003,7 @@ namespace yStock
 
             if (ds.Tables[0].Rows.Count == 0)
             {
-                strSql = "update bcd_storage set STATUSFLAG=8,LOCATION='' where MFG_NO='" + SqlText(strMfg) + "' and PACKING='" + SqlText(strBox) + "'";
+                strSql = "insert into bcd_storage(mfg_no,packing,statusflag) values('" + SqlText(strMfg) + "','" + SqlText(strBox) + "','8')";
                 MyOracleDB.Instance.ExecuteCmd(strSql);
 
                 strSql = "update it.inv_store_work set real_out_date='" + DateTime.Now.ToString("yyyy-MM-dd") + "' where MFG_NO='" + SqlText(strMfg) + "' and PACKING='" + SqlText(strBox) + "' and out_flag='O'";
@@ -1138,12 +1149,12 @@ namespace yStock
                 switch (intShowMode)
                 {
                     case 1:
-                        // An open task is one whose real date still equals the zero-date value.
-                        // Orders are listed by their earliest planned date, then by number.
-                        strSql = "select distinct mfg_no,min(pre_move_date) as pre_move_date from it.inv_store_work where move_worker='" + SqlText(MySysInfo.UserNo) + "' and REAL_MOVE_DATE=to_date('0000-00-00 00:00:00','yyyy-mm-dd hh:mi:ss') group by mfg_no order by pre_move_date,mfg_no";
+                        // An open task is one whose real date is still empty. Orders are listed
+                        // by their earliest planned date, then by number.
+                        strSql = "select distinct mfg_no,min(pre_move_date) as pre_move_date from it.inv_store_work where move_worker='" + SqlText(MySysInfo.UserNo) + "' and REAL_MOVE_DATE is null group by mfg_no order by pre_move_date,mfg_no";
                         break;
                     case 2:
-                        strSql = "select distinct mfg_no,min(pre_out_date) as pre_out_date from it.inv_store_work where out_worker='" + SqlText(MySysInfo.UserNo) + "' and real_out_date=to_date('0000-00-00 00:00:00','yyyy-mm-dd hh:mi:ss') group by mfg_no order by pre_out_date,mfg_no";
+                        strSql = "select distinct mfg_no,min(pre_out_date) as pre_out_date from it.inv_store_work where out_worker='" + SqlText(MySysInfo.UserNo) + "' and real_out_date is null group by mfg_no order by pre_out_date,mfg_no";
                         break;
                 }
 
@@ -1241,9 +1252,9 @@ namespace yStock
                     strSql = "select bcd_storage.packing as packing,bcd_storage.location as location,it.bcd_code.content as content from (bcd_storage cross join it.bcd_code) where bcd_storage.mfg_no='" + SqlText(strMfg) + "' and bcd_storage.packing='" + SqlText(strBox) + "' and bcd_storage.statusflag=it.bcd_code.code_name order by operate_time desc";
                     break;
                 case 5:
-                    // The latest row per packing is picked by matching its max operate_time. Two
-                    // rows sharing that time both show.
-                    strSql = "select * from (select bcd_storage.packing as packing,bcd_storage.location as location,bcd_storage.operate_time as operate_time,it.bcd_code.content as content from (bcd_storage cross join it.bcd_code) where bcd_storage.mfg_no='" + SqlText(strMfg) + "' and bcd_storage.statusflag=it.bcd_code.code_name order by operate_time desc) t where operate_time in(select max(operate_time) from (select * from bcd_storage) u group by packing)";
+                    // The latest row per packing is picked by matching the max operate_time of the
+                    // same order and packing. Two rows of one box sharing that time both show.
+                    strSql = "select * from (select bcd_storage.mfg_no as mfg_no,bcd_storage.packing as packing,bcd_storage.location as location,bcd_storage.operate_time as operate_time,it.bcd_code.content as content from (bcd_storage cross join it.bcd_code) where bcd_storage.mfg_no='" + SqlText(strMfg) + "' and bcd_storage.statusflag=it.bcd_code.code_name order by operate_time desc) t where operate_time in(select max(operate_time) from (select * from bcd_storage) u where u.mfg_no=t.mfg_no and u.packing=t.packing)";
                     break;
             }
 

@@ -32,8 +32,8 @@ namespace yStock
         public MyOracleDB2()
         {
             connection = new OracleConnection();
-            connection.UserId = "DB_USER";
-            connection.Password = "DB_PASSWORD";
+            connection.UserId = MySysInfo.DBUser;
+            connection.Password = MySysInfo.DBPassword;
             connection.Server = MySysInfo.DBServer;
             connection.Port = 1521;
             connection.Sid = "oracle";

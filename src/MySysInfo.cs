@@ -28,6 +28,8 @@ namespace yStock
         public static string strVersion = Assembly.GetExecutingAssembly().GetName().Version.ToString();
 
         public static string DBServer = settings["DBServer"].Value;
+        public static string DBUser = settings["DBUser"].Value;
+        public static string DBPassword = settings["DBPassword"].Value;
         public static string PathBoxControl = settings["PathBoxControl"].Value;
         public static string PathVersionLog = settings["PathVersionLog"].Value;
         public static string PathLog = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, settings["PathLog"].Value);

@@ -1,4 +1,4 @@
--- yStock 的表：bcd 与 it 两个 schema（未完成的任务以 '0000-00-00 00:00:00' 作实际日期）
+-- yStock 的表：bcd 与 it 两个 schema（未完成的任务实际日期为空）
 create table bcd.bcd_storage (mfg_no varchar2(20), packing varchar2(10), location varchar2(10), statusflag varchar2(2),
     operate varchar2(20), flag varchar2(10), remark varchar2(50), operate_time date);
 create table bcd.bcd_user (field_name varchar2(30), code_name varchar2(30), content varchar2(100), remark varchar2(50),

@@ -76,9 +76,21 @@ namespace yStock.Tests
         }
 
         [Fact]
-        public void BoxIn_AnyStepOtherThanTheRulesAllowIsUnknownAndLogged()
+        public void BoxCheck_PassesANewBoxOnlyWhileItsOrderHasNoBox()
+        {
+            Assert.True(MyOperate.BoxCheck("T2612210", "03"));
+            Storage("T2612210", "03", "0");
+            Assert.False(MyOperate.BoxCheck("T2612210", "04"));
+            Assert.Equal("T2612210 03 已入库于03", Error(() => MyOperate.BoxCheck("T2612210", "03")));
+        }
+
+        [Fact]
+        public void BoxIn_StoresALoadedBox_AnyStepOtherThanTheRulesAllowIsUnknownAndLogged()
         {
             MySysInfo.BoxSelf = "03";
+            Storage("T2612205", "04", "3");
+            Assert.True(MyOperate.BoxIn("T2612205", "04", "A0101"));
+            Assert.Equal(new object[] { "4", "A0101" }, Latest("T2612205", "04"));
             try
             {
                 Assert.Equal("未知异常", Error(() => MyOperate.BoxIn("T2612205", "03", "A0101")));
@@ -106,7 +118,7 @@ namespace yStock.Tests
         {
             Assert.Equal("T2612207 03 未在库", Error(() => MyOperate.BoxMove2("T2612207", "03", "B0101")));
             Storage("T2612207", "03", "4");
-            Ui.Db("insert into it.inv_store_work (mfg_no, packing, move_flag, real_move_date) values (@p0, '03', 'M', '0000-00-00 00:00:00')", "T2612207");
+            Ui.Db("insert into it.inv_store_work (mfg_no, packing, move_flag) values (@p0, '03', 'M')", "T2612207");
             Assert.True(MyOperate.BoxMove2("T2612207", "03", "B0101"));
             Assert.Equal(new object[] { "6", "B0101" }, Latest("T2612207", "03"));
             Assert.Equal(DateTime.Today, Ui.Db("select real_move_date from it.inv_store_work where mfg_no = @p0", "T2612207").Rows[0][0]);
@@ -117,10 +129,13 @@ namespace yStock.Tests
         {
             Storage("T2612208", "03", "6");
             Assert.Equal("T2612208 03 无出货任务", Error(() => MyOperate.BoxOut2("T2612208", "03")));
-            Ui.Db("insert into it.inv_store_work (mfg_no, packing, out_flag, real_out_date) values (@p0, '03', 'O', '0000-00-00 00:00:00')", "T2612208");
+            Ui.Db("insert into it.inv_store_work (mfg_no, packing, out_flag) values (@p0, '03', 'O')", "T2612208");
             Assert.True(MyOperate.BoxOut2("T2612208", "03"));
             Assert.Equal(new object[] { "8", "" }, Latest("T2612208", "03"));
             Assert.Equal(DateTime.Today, Ui.Db("select real_out_date from it.inv_store_work where mfg_no = @p0", "T2612208").Rows[0][0]);
+            Ui.Db("insert into it.inv_store_work (mfg_no, packing, out_flag) values (@p0, '04', 'O')", "T2612208");
+            Assert.True(MyOperate.BoxOut2("T2612208", "04"));
+            Assert.Equal("8", Latest("T2612208", "04")[0]);
         }
 
         [Fact]

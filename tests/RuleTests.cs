@@ -29,7 +29,7 @@ namespace yStock.Tests
         [InlineData("T2612110", "03", "B", "0", "3", null, false)]
         [InlineData("T2612111", "03", "B", "3", "0", "T2612111 03 已转入后续作业", false)]
         [InlineData("T2612112", "03", "B", "0", "8", "T2612112 03 尚未入库", false)]
-        [InlineData("T2612113", "03", "B", "4", "8", "未知异常", true)]
+        [InlineData("T2612113", "03", "B", "4", "8", null, false)]
         public void ProcessCheck4_ByListAndStep(string mfg, string box, string flagBoxControl, string latest, string step, string error, bool logged)
         {
             string flag = MySysInfo.FlagBoxControl;

@@ -25,7 +25,7 @@ namespace yStock.Tests
         private static void Task(string mfg, string box, bool move)
         {
             Ui.Db("insert into it.inv_store_work (mfg_no, packing, move_worker, out_worker, pre_move_date, real_move_date, pre_out_date, real_out_date, move_flag, out_flag) "
-                + "values (@p0, @p1, @p2, @p3, '2026-12-20', '0000-00-00 00:00:00', '2026-12-21', '0000-00-00 00:00:00', 'M', 'O')",
+                + "values (@p0, @p1, @p2, @p3, '2026-12-20', null, '2026-12-21', null, 'M', 'O')",
                 mfg, box, move ? "10001" : null, move ? null : "10001");
         }
 
@@ -73,7 +73,7 @@ namespace yStock.Tests
         public void Move_ListsOrdersAsksForLocationThenMovesTheBox()
         {
             Task("T2612002", "03", true);
-            Storage("T2612002", "03", "6", "B0101", "2026-12-01 08:00:00");
+            Storage("T2612002", "03", "4", "B0101", "2026-12-01 08:00:00");
             Storage("T2612002", "04", "0", "", "2026-12-01 08:00:00");
             ui.SignIn("10001");
             MyFunBase move = (MyFunBase)ui.Menu("btnMove");
@@ -106,6 +106,7 @@ namespace yStock.Tests
             Storage("T2612003", "05", "0", "", "2026-12-01 08:00:00");
             Storage("T2612003", "05", "3", "", "2026-12-02 08:00:00");
             Storage("T2612003", "07", "0", "", "2026-12-13 08:00:00");
+            Storage("T2612013", "07", "3", "", "2026-12-14 08:00:00");
             ui.SignIn("10001");
             MyFunBase ship = (MyFunBase)ui.Menu("btnShipment");
             Assert.Contains("T2612003\r\n12/21/2026 00:00:00", ui.Rows(ship.sListBox1));
@@ -119,6 +120,7 @@ namespace yStock.Tests
             Assert.Equal(new[] { "#05 出库\r\n", "#07 包装\r\n" }, ui.Rows(ship.sListBox2).OrderBy(row => row));
             ui.Scan(ship, "T261200307");
             Assert.Equal("T2612003 07 出库异常\r\n请重新扫描箱号", ui.Get(() => ship.lblStatus.Text));
+            Assert.Equal(new[] { "T261200307" }, ui.Get(() => ship.dataError.ToArray()));
         }
 
         [Fact]

@@ -162,6 +162,7 @@ namespace yStock.MyControls
                 {
                     FormUpload f = new FormUpload();
                     f.ShowDialog();
+                    f.Dispose();
                 }
             }
             else

@@ -150,17 +150,16 @@ namespace yStock.MyControls
                                     lblStatus.Text = "库位： " + Loc + "\r\n" + Mfg + " " + Box + " 移库异常";
                                     Application.DoEvents();
                                 }));
-                                // The check looks for the scanned code, but the exception message
-                                // is what gets stored, so the remove branch only runs if a message
-                                // matches a code.
+                                // The scanned code is stored, so a code that fails again is
+                                // moved to the front instead of being added twice.
                                 if (!dataError.Contains(strHandle))//异常数据
                                 {
-                                    dataError.Insert(0, ex.Message);//插入到最前
+                                    dataError.Insert(0, strHandle);//插入到最前
                                 }
                                 else
                                 {
                                     dataError.Remove(strHandle);//移除数据
-                                    dataError.Insert(0, ex.Message);//插入到最前
+                                    dataError.Insert(0, strHandle);//插入到最前
                                 }
                             }
                             break;

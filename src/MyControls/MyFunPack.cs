@@ -182,15 +182,14 @@ namespace yStock.MyControls
                                           Application.DoEvents();
                                       }));
 
-                                // Lookup and removal use the scan code, but the value inserted is
-                                // the exception message. The newest message always goes to index
-                                // 0.
+                                // The scan code is stored once; the newest failure always goes to
+                                // index 0.
                                 if (!dataError.Contains(scanCode))
-                                    dataError.Insert(0, e.Message);
+                                    dataError.Insert(0, scanCode);
                                 else
                                 {
                                     dataError.Remove(scanCode);
-                                    dataError.Insert(0, e.Message);
+                                    dataError.Insert(0, scanCode);
                                 }
 
                             }

@@ -140,16 +140,16 @@ namespace yStock.MyControls
                                     lblStatus.Text = Mfg + " " + Box + " 出库异常\r\n请重新扫描箱号";
                                     Application.DoEvents();
                                 }));
-                                // The lookup uses the scanned code, but the message is stored, so
-                                // entries added here rarely match later codes.
+                                // The scanned code is stored, so a code that fails again is
+                                // moved to the front instead of being added twice.
                                 if (!dataError.Contains(strHandle))//异常数据
                                 {
-                                    dataError.Insert(0, ex.Message);//插入到最前
+                                    dataError.Insert(0, strHandle);//插入到最前
                                 }
                                 else
                                 {
                                     dataError.Remove(strHandle);//移除数据
-                                    dataError.Insert(0, ex.Message);//插入到最前
+                                    dataError.Insert(0, strHandle);//插入到最前
                                 }
                             }
                             break;

@@ -10,10 +10,10 @@ insert into it.code values ('inv_move_user', '10002');
 insert into it.code values ('inv_out_user', '10001');
 
 -- 移库任务 M2612001（箱 03 已移库、04 已入库），出库任务 M2612002（箱 05 已装车、07 已包装）
-insert into it.inv_store_work values ('M2612001', '03', '10001', null, '2026-12-20', '0000-00-00 00:00:00', null, null, 'M', null, 'M', null);
-insert into it.inv_store_work values ('M2612001', '04', '10001', null, '2026-12-20', '0000-00-00 00:00:00', null, null, 'M', null, 'M', null);
-insert into it.inv_store_work values ('M2612002', '05', null, '10001', null, null, '2026-12-21', '0000-00-00 00:00:00', null, 'O', 'O', null);
-insert into it.inv_store_work values ('M2612002', '07', null, '10001', null, null, '2026-12-21', '0000-00-00 00:00:00', null, 'O', 'O', null);
+insert into it.inv_store_work values ('M2612001', '03', '10001', null, '2026-12-20', null, null, null, 'M', null, 'M', null);
+insert into it.inv_store_work values ('M2612001', '04', '10001', null, '2026-12-20', null, null, null, 'M', null, 'M', null);
+insert into it.inv_store_work values ('M2612002', '05', null, '10001', null, null, '2026-12-21', null, null, 'O', 'O', null);
+insert into it.inv_store_work values ('M2612002', '07', null, '10001', null, null, '2026-12-21', null, null, 'O', 'O', null);
 insert into bcd.bcd_storage values ('M2612001', '03', '', '0', '10001', '1', null, '2026-12-10 08:00:00');
 insert into bcd.bcd_storage values ('M2612001', '03', 'A0101', '6', '10001', '1', null, '2026-12-11 09:00:00');
 insert into bcd.bcd_storage values ('M2612001', '04', 'A0102', '4', '10001', '1', null, '2026-12-11 09:30:00');

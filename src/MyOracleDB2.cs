@@ -53,11 +53,11 @@ namespace yStock
         /// <summary>
         /// 提交分装
         /// </summary>
-        /// <param name="para1">厂商</param>
-        /// <param name="para2">箱号</param>
-        /// <param name="para3">工号</param>
+        /// <param name="strMfg">厂商</param>
+        /// <param name="strBox">箱号</param>
+        /// <param name="strUserNo">工号</param>
         /// <returns></returns>
-        public bool ExecuteCmd(string para1, string para2, string para3)
+        public bool ExecuteCmd(string strMfg, string strBox, string strUserNo)
         {
             try
             {
@@ -73,9 +73,9 @@ namespace yStock
                 OracleParameter pEmployeeNo = cmd.Parameters.Add("vemployee_no", OracleDbType.VarChar);
                 pEmployeeNo.Direction = ParameterDirection.Input;
 
-                pMfgno.Value = para1;
-                pPacking.Value = para2;
-                pEmployeeNo.Value = para3;
+                pMfgno.Value = strMfg;
+                pPacking.Value = strBox;
+                pEmployeeNo.Value = strUserNo;
 
                 // Reopens only a connection that is closed; a broken state is not handled here.
                 if (connection.State == ConnectionState.Closed)

@@ -784,7 +784,6 @@ namespace yStock
         {
             string strSql = null;
             DataSet ds = null;
-            Exception exm;
             try
             {
                 strSql = "select STATUSFLAG from bcd_storage where MFG_NO='" + SqlText(strMfg) + "' and PACKING='" + SqlText(strBox) + "'";
@@ -792,8 +791,7 @@ namespace yStock
             }
             catch (Exception e)
             {
-                exm = e;
-                throw new Exception(strMfg + " " + strBox + " 系统或数据库异常" + exm.Message);
+                throw new Exception(strMfg + " " + strBox + " 系统或数据库异常" + e.Message);
             }
 
             if (ds.Tables[0].Rows.Count == 0)
@@ -807,8 +805,7 @@ namespace yStock
                 }
                 catch (Exception e)
                 {
-                    exm = e;
-                    throw new Exception(strMfg + " " + strBox + " 系统或数据库异常" + exm.Message);
+                    throw new Exception(strMfg + " " + strBox + " 系统或数据库异常" + e.Message);
                 }
             }
             else if (ds.Tables[0].Rows.Count == 1)

@@ -220,9 +220,7 @@ namespace yStock
         {
 
             // The first 16 digits are the encoded first half.
-            string GetDeviceID16 = IDEncode().Replace("-", null).Substring(0, 16);
-
-            return GetDeviceID16;
+            return IDEncode().Replace("-", null).Substring(0, 16);
 
         }
 
@@ -233,27 +231,21 @@ namespace yStock
         {
 
             // 19 characters are the first four groups and their three hyphens.
-            string GetDeviceID_15 = IDEncode().Substring(0, 19);
-
-            return GetDeviceID_15;
+            return IDEncode().Substring(0, 19);
 
         }
 
         public static string GetDeviceID32()
         {
 
-            string GetDeviceID28 = IDEncode().Replace("-", null);
-
-            return GetDeviceID28;
+            return IDEncode().Replace("-", null);
 
         }
 
         public static string GetDeviceID_32()
         {
 
-            string GetDeviceID28 = IDEncode();
-
-            return GetDeviceID28;
+            return IDEncode();
 
         }
 

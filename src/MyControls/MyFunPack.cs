@@ -122,7 +122,7 @@ namespace yStock.MyControls
                         case 5:
                         case 6:
                             this.Invoke(new EventHandler(
-                                delegate(object e, EventArgs am)
+                                delegate(object sender, EventArgs args)
                                 {
                                     lblStatus.Text = "请扫描箱号";
                                     Application.DoEvents();
@@ -143,7 +143,7 @@ namespace yStock.MyControls
                                 Box = scanCode.Substring(MySysInfo.IndexOfBox, MySysInfo.LengthOfBox);
 
                                 this.Invoke(new EventHandler(
-                                    delegate(object e, EventArgs am)
+                                    delegate(object sender, EventArgs args)
                                     {
                                         lblStatus.Text = Mfg + " " + Box + " 登记中...";
                                         Application.DoEvents();
@@ -154,7 +154,7 @@ namespace yStock.MyControls
                                 if (!MyOperate.BoxPack(Mfg, Box))
                                 {
                                     this.Invoke(new EventHandler(
-                                      delegate(object e, EventArgs am)
+                                      delegate(object sender, EventArgs args)
                                       {
                                           lblStatus.Text = Mfg + " " + Box + " 已登记\r\n请扫描箱号";
                                           Application.DoEvents();
@@ -163,7 +163,7 @@ namespace yStock.MyControls
                                 else
                                 {
                                     this.Invoke(new EventHandler(
-                                        delegate(object e, EventArgs am)
+                                        delegate(object sender, EventArgs args)
                                         {
                                             lblStatus.Text = Mfg + " " + Box + " 登记完成";
                                             Application.DoEvents();
@@ -176,7 +176,7 @@ namespace yStock.MyControls
                                 IsLoad = false;
 
                                 this.Invoke(new EventHandler(
-                                      delegate(object sender0, EventArgs e0)
+                                      delegate(object sender, EventArgs args)
                                       {
                                           lblStatus.Text = Mfg + " " + Box + " 登记异常\r\n请重新扫描箱号";
                                           Application.DoEvents();
@@ -215,7 +215,7 @@ namespace yStock.MyControls
                         if (IsLoad)
                         {
                             this.Invoke(new EventHandler(
-                               delegate(object e, EventArgs am)
+                               delegate(object sender, EventArgs args)
                                {
                                    picBack.Visible = false;
                                    Application.DoEvents();
